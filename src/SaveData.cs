@@ -97,3 +97,15 @@ public class SaveLoad {
     }
 
 }
+
+/// <summary>
+/// Binds a saved type name to this assembly's type, whatever assembly version wrote it, so a save
+/// written by an earlier build still loads.
+/// </summary>
+public sealed class VersionDeserializationBinder : SerializationBinder {
+
+    public override Type BindToType(string assemblyName, string typeName) {
+        return Type.GetType(typeName + ", " + Assembly.GetExecutingAssembly().FullName);
+    }
+
+}

@@ -21,14 +21,14 @@ public class adScript : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        // Consent is written before the first loads so that both requests read the stored choice.
-        // Any value other than 2, including 0 (never chosen), is rewritten as 1.
+        // A stored choice is applied before the first loads so that both requests read it. 0
+        // (never chosen) stays for the menu's consent panel.
         MobileAds.Initialize(appId);
         if (PlayerPrefs.GetInt("gdpr") == 2)
         {
             SetDataCollection(true);
         }
-        else
+        else if (PlayerPrefs.GetInt("gdpr") == 1)
         {
             SetDataCollection(false);
         }

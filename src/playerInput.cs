@@ -288,10 +288,10 @@ public class playerInput : MonoBehaviour {
 
 				if(Input.GetMouseButton(0)){
 					if(Input.mousePosition.x<=pausePos.x || Input.mousePosition.y<=pausePos.y){
-						// Offset from the anchor is divided by the anchor coordinate itself, so
-						// the same drag moves less when the stick is anchored far from the
-						// bottom-left. stickFix stretches x by the aspect ratio.
-						moveVector = new Vector3(stickFix*((Input.mousePosition.x-stickPos.x)/stickPos.x),0,(Input.mousePosition.y-stickPos.y)/stickPos.y);
+						// Offset from the anchor is scaled by half the screen width and height,
+						// so the same drag moves the same wherever the stick is anchored.
+						// stickFix stretches x by the aspect ratio.
+						moveVector = new Vector3(stickFix*((Input.mousePosition.x-stickPos.x)/scrW),0,(Input.mousePosition.y-stickPos.y)/scrH);
 						_stickTrans.localPosition = new Vector3(moveVector.x,moveVector.z,0)*stickMove;
 						// The visual knob is limited to radius stickMove (1/32 of screen width).
 						_stickTrans.localPosition = Vector3.ClampMagnitude(_stickTrans.localPosition,stickMove);
@@ -782,8 +782,9 @@ public class playerInput : MonoBehaviour {
 		if (_manager.isTourn) {
 			if (isWin) {
 				// This must be set before matchNumber is incremented, so the next comparison in
-				// WinText sees it as already passed.
-				_manager.bestMatch = _manager.matchNumber;
+				// WinText sees it as already passed. It never goes down.
+				if(_manager.matchNumber > _manager.bestMatch)
+					_manager.bestMatch = _manager.matchNumber;
 
 				if (_manager.matchNumber < 4) {
 					_manager.matchNumber++;
@@ -1277,6 +1278,8 @@ public class playerInput : MonoBehaviour {
 	}
 
 	public void Slide_Sens(){
+		speedSens = slideVal.value;
+		_manager.speedChoice = speedSens;
 	}
 
 	public void Click_Game(int gameChoice){
