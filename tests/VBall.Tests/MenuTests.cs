@@ -99,17 +99,21 @@ public class MenuTests : GameTest
         Assert.False(Find("oppModel2").activeSelf);
     }
 
-    // Job 7: the chosen opponent is played, and the intro shows its name and info.
+    // Job 7, as the README's session: the opponent picked on screen 3 is played, the intro shows
+    // its name and info, and a serve scores against it.
     [Fact]
     public void QuickMatchPlaysTheChosenOpponent()
     {
         ToMenu();
         Manager.bestMatch = 4;
-        Do("click Click_Opps true", "click Click_Opps true", "click Click_QuickMatch", "wait 9");
+        Do("click Click_Menu 3", "wait 1", "click Click_Opps true", "click Click_Opps true", "click Click_QuickMatch", "wait 12");
         Assert.Equal((false, 2), (Manager.isTourn, Manager.OpponentNumber));
         Assert.True(Find("opp2").activeSelf);
         Assert.True(Saw("[text] oppText: JOHNSON"));
         Assert.True(Saw("[text] oppInfo: USA\\nHIGH\\nMEDIUM"));
+        Serve();
+        Do("wait 0.5", "touch ball score");
+        Assert.Equal(("1", "JOHNSON"), (Text("scoreText"), Text("scoreNames_AI")));
     }
 
     // Job 8: a new tournament starts at match 0; a running one offers continue or restart.
