@@ -66,7 +66,8 @@ public class StartAndSaveTests : GameTest
         Assert.Equal(typeof(SaveData), new VersionDeserializationBinder().BindToType("VBall, Version=0.9.0.0, Culture=neutral, PublicKeyToken=null", "SaveData"));
     }
 
-    // Job 3: a first start has the defaults; what VBall_Save kept comes back on the next start.
+    // Job 3: a first start has the defaults; what VBall_Save kept comes back on the next start,
+    // and the saved sound setting holds for the music from the first scene.
     [Fact]
     public void SettingsComeBackOnTheNextStart()
     {
@@ -82,6 +83,8 @@ public class StartAndSaveTests : GameTest
         Manager.VBall_Save();
         SaveData.saveHasTuted = false;
         Program.Start();
+        Do("wait 0.1");
+        Assert.Equal(0, Find("music").GetComponent<AudioSource>().volume);
         Assert.Equal((2, 1, 3, 1.5f, false, true, true), (Manager.bestMatch, Manager.matchNumber, Manager.skinChoice, Manager.speedChoice, Manager.isSoundOn, Manager.hasRated, SaveData.saveHasTuted));
     }
 }
