@@ -189,11 +189,7 @@ namespace UnityEngine
         {
             if (obj is GameObject g)
             {
-                foreach (Transform child in g.transform.children.ToArray())
-                    Destroy(child.gameObject);
-                g.destroyed = true;
-                g.transform.parent?.children.Remove(g.transform);
-                objects.Remove(g);
+                Kill(g);
             }
             else if (obj is Component c)
             {
@@ -202,6 +198,16 @@ namespace UnityEngine
             }
             behaviours.RemoveAll(b => b.IsDead);
             StopInactiveCoroutines();
+        }
+
+        // Marks the object and its children destroyed; Destroy clears their scripts once after.
+        static void Kill(GameObject g)
+        {
+            foreach (Transform child in g.transform.children.ToArray())
+                Kill(child.gameObject);
+            g.destroyed = true;
+            g.transform.parent?.children.Remove(g.transform);
+            objects.Remove(g);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
