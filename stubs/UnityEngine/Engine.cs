@@ -17,7 +17,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static string pendingScene;
-        static int building;
+        internal static int building;
         internal static int frame;
         public static readonly List<string> Log = new List<string>();
 

@@ -77,6 +77,8 @@ namespace UnityEngine
             if (active == value)
                 return;
             active = value;
+            if (Engine.building == 0)
+                Engine.Report((value ? "[shown] " : "[hidden] ") + name);
             if (value)
                 Engine.Enable(this);
             else

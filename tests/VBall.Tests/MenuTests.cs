@@ -17,6 +17,7 @@ public class MenuTests : GameTest
     {
         ToMenu();
         Assert.True(Find("gdprFirst").activeSelf);
+        Assert.True(Saw("[shown] gdprFirst"));
         Do("click ShowGDPR");
         Assert.False(Find("gdprFirst").activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("gdpr"));
