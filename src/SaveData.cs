@@ -74,11 +74,10 @@ public class SaveLoad {
         if(File.Exists(filePath)) {
             SaveData saveData = new SaveData();
 
-            Stream stream = File.Open(filePath, FileMode.Open);
+            using Stream stream = File.Open(filePath, FileMode.Open);
             BinaryFormatter bfrmt = new BinaryFormatter();
             bfrmt.Binder = new VersionDeserializationBinder();
             saveData = (SaveData)bfrmt.Deserialize(stream);
-            stream.Close();
         }
 		else {
             SaveData.saveBestMatch = 0;

@@ -72,8 +72,9 @@ public class adScript : MonoBehaviour {
         else
         {
             Debug.Log("No ad found");
-            // Starts a fresh load for the next call. The current request carries on without
-            // waiting for it.
+            // Destroys the unloaded interstitial and starts a fresh load for the next call. The
+            // current request carries on without waiting for it.
+            pageAd.Destroy();
             LoadPageAd();
             managerScript.instance.AfterAd(levelToLoad, false);
         }

@@ -48,18 +48,19 @@ public class audioFade : MonoBehaviour {
 
     public void MusicCont(bool isOff)
     {
+        // This can run before Start, so the source is fetched first.
+        if(backgroundMusic == null)
+        {
+            backgroundMusic = GetComponent<AudioSource>();
+        }
         if (isOff)
         {
             backgroundMusic.volume = 0.0f;
         }
         else
         {
-            // This can run before Start or while the object is inactive after a fade-out. The
-            // source is fetched and the object reactivated first.
-            if(backgroundMusic == null)
-            {
-                backgroundMusic = GetComponent<AudioSource>();
-            }
+            // This can run while the object is inactive after a fade-out. The object is
+            // reactivated first.
             if(!this.gameObject.activeSelf)
             {
                 this.gameObject.SetActive(true);

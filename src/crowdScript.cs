@@ -11,7 +11,7 @@ public class crowdScript : MonoBehaviour
         {
             // Each child loops a random clip from a random start time of up to 3 s, so the crowd
             // does not move in step.
-            string animPlay = names[Random.Range(0, 5)];
+            string animPlay = names[Random.Range(0, names.Length)];
             anim.wrapMode = WrapMode.Loop;
             anim.GetComponent<Animation>().CrossFade(animPlay);
             anim[animPlay].time = Random.Range(0.0f, 3.0f);

@@ -81,7 +81,7 @@ public class ServiceTests : GameTest
         Do("click Click_QuickMatch", "wait 0.5");
         Assert.True(bar.fillAmount > 0.95f);
         Do("wait 11.5");
-        string[] clips = { "idle", "applause", "applause2", "celebration", "celebration2" };
+        string[] clips = { "idle", "applause", "applause2", "celebration", "celebration2", "celebration3" };
         foreach (Animation fan in Find("crowd").GetComponentsInChildren<Animation>())
         {
             string clip = clips.Single(fan.IsPlaying);

@@ -86,5 +86,9 @@ public class StartAndSaveTests : GameTest
         Do("wait 0.1");
         Assert.Equal(0, Find("music").GetComponent<AudioSource>().volume);
         Assert.Equal((2, 1, 3, 1.5f, false, true, true), (Manager.bestMatch, Manager.matchNumber, Manager.skinChoice, Manager.speedChoice, Manager.isSoundOn, Manager.hasRated, SaveData.saveHasTuted));
+        // Issue 14.2: music muted before its own Start has run.
+        AudioSource early = new GameObject("earlyMusic").AddComponent<AudioSource>();
+        early.gameObject.AddComponent<audioFade>().MusicCont(true);
+        Assert.Equal(0, early.volume);
     }
 }
