@@ -150,7 +150,7 @@ public class playerInput : MonoBehaviour {
 
 		//MOVE INIT
 		stickMove = scrW/16;
-		stickFix = (float)Screen.width/(float)Screen.height;
+		stickFix = (float)Screen.width/Screen.height;
 
 		_ballTrans = gameObject.transform;
 		_ballRB = gameObject.GetComponent<Rigidbody>();
@@ -1177,7 +1177,7 @@ public class playerInput : MonoBehaviour {
 		// fall t2 ≈ 1.05, landTime ≈ 2.05s. If v0y is negative, t and the first two terms go
 		// negative too.
 		h = v0y*t - g*t*t/2f + _ballTrans.position.y-landHeight;
-		t2 = (float)Mathf.Sqrt(2*h/g);
+		t2 = Mathf.Sqrt(2*h/g);
 		landTime = t + t2;
 		// Straight-line projection with no drag; the horizontal terms assume the impulse maps
 		// one-to-one onto velocity, so predicted spots drift if the ball's mass is not 1.
