@@ -8,7 +8,7 @@ public class screenFollow : MonoBehaviour
 	public Transform _screenTrans;
 
 	private Image _loadIm;
-	private float scrW;
+	private float scrH;
 
 
 
@@ -17,7 +17,7 @@ public class screenFollow : MonoBehaviour
     {
 
 		_loadIm = GetComponent<Image>();
-		scrW = Screen.height;
+		scrH = Screen.height;
 
 
 	}
@@ -26,7 +26,7 @@ public class screenFollow : MonoBehaviour
     void Update()
     {
 
-		_loadIm.fillAmount = Mathf.Lerp(_loadIm.fillAmount, _screenTrans.position.y/scrW, Time.deltaTime * 30);
+		_loadIm.fillAmount = Mathf.Lerp(_loadIm.fillAmount, _screenTrans.position.y/scrH, Time.deltaTime * 30);
 
 	}
 
