@@ -72,12 +72,10 @@ public class SaveLoad {
 
     public static void Load(string filePath) {
         if(File.Exists(filePath)) {
-            SaveData saveData = new SaveData();
-
             using Stream stream = File.Open(filePath, FileMode.Open);
             BinaryFormatter bfrmt = new BinaryFormatter();
             bfrmt.Binder = new VersionDeserializationBinder();
-            saveData = (SaveData)bfrmt.Deserialize(stream);
+            SaveData saveData = (SaveData)bfrmt.Deserialize(stream);
         }
 		else {
             SaveData.saveBestMatch = 0;

@@ -46,9 +46,7 @@ public class SoundEffectsHelper : MonoBehaviour
 
         if (isSoundOn)
         {
-            Vector3 _camPos = new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, Camera.main.transform.position.z);
-
-            AudioSource.PlayClipAtPoint(originalClip, _camPos);
+            AudioSource.PlayClipAtPoint(originalClip, Camera.main.transform.position);
 
         }
 
