@@ -986,8 +986,8 @@ public class playerInput : MonoBehaviour {
 		}
 	}
 
-	private void ReturnDelay(bool textBool){
-		StartCoroutine (ScoreText (textBool));
+	private void ReturnDelay(bool isServe){
+		StartCoroutine (ScoreText (isServe));
 		ResetServeBallOpp ();
 	}
 
