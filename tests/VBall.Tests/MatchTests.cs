@@ -48,7 +48,7 @@ public class MatchTests : GameTest
         Assert.True(Near(Get<Vector3>(input, "oppPos"), Find("opponent").transform.position));
     }
 
-    // Job 12 and issue 5.1: the opponent returns the ball that reaches it, with a shrinking
+    // Job 12: the opponent returns the ball that reaches it, with a shrinking
     // landing marker; the joystick moves the player; a hittable ball is blocked at once, then a
     // swipe in the air returns it.
     [Fact]
@@ -73,7 +73,7 @@ public class MatchTests : GameTest
         Assert.True(ball.velocity.z > 0);
     }
 
-    // Issue 5.4: the same drag moves the player the same wherever the stick is anchored.
+    // The same drag moves the player the same wherever the stick is anchored.
     [Fact]
     public void SameDragMovesTheSameOnEitherSide()
     {
@@ -160,7 +160,7 @@ public class MatchTests : GameTest
         Assert.True(Find("screen6").activeSelf == rate);
     }
 
-    // Issue 5.5: winning an earlier tournament match keeps the opponents unlocked before.
+    // Winning an earlier tournament match keeps the opponents unlocked before.
     [Fact]
     public void EarlierTournamentWinKeepsBestMatch()
     {
@@ -196,7 +196,7 @@ public class MatchTests : GameTest
         Assert.Equal(2, Count("[scene] menu"));
     }
 
-    // Job 16 and issue 5.2: the skin cycles and colours the player; the sensitivity slider sets the
+    // Job 16: the skin cycles and colours the player; the sensitivity slider sets the
     // speed; sound toggles the beach sounds.
     [Fact]
     public void SkinSensitivityAndBeachSounds()

@@ -29,7 +29,7 @@ public class MenuTests : GameTest
         Assert.Equal(("Targeted Ads On", 1, true), (Text("gdprText"), PlayerPrefs.GetInt("gdpr"), UnityAdsClient.Instance.consent));
     }
 
-    // The three consent states at start (issue 5.3 for 0): never chosen shows the panel and is
+    // The three consent states at start: never chosen shows the panel and is
     // kept; a stored choice is applied to the text, Unity Ads and the ad requests.
     [Theory]
     [InlineData(0, null, null, "personalized")]

@@ -6,7 +6,7 @@ using Xunit;
 
 public class ServiceTests : GameTest
 {
-    // Job 20 and issue 3: the banner shows in the menu; with an ad waiting after a match, the
+    // Job 20: the banner shows in the menu; with an ad waiting after a match, the
     // interstitial shows and, once closed, the scene loads.
     [Fact]
     public void BannerInTheMenuThenInterstitialBeforeTheNextScene()
@@ -33,7 +33,7 @@ public class ServiceTests : GameTest
         Assert.Equal((0, 2, 2), (Count("[ad] interstitial"), Count("[log] Attempting to load Ad"), Count("[scene] menu")));
     }
 
-    // Job 21 and issue 3: hit sounds drawn from four; click, whip and cheer; none at all while
+    // Job 21: hit sounds drawn from four; click, whip and cheer; none at all while
     // sound is off.
     [Fact]
     public void SoundsFromTheirClipsAndNoneWhileSoundIsOff()
@@ -54,7 +54,7 @@ public class ServiceTests : GameTest
         Assert.Equal(sounds, Count("[sound]"));
     }
 
-    // Job 22 and issue 3: no ad waiting, a level loads at once and the menu music fades out; back
+    // Job 22: no ad waiting, a level loads at once and the menu music fades out; back
     // in the menu it rises again.
     [Fact]
     public void MusicFadesForALevelAndRisesInTheMenu()

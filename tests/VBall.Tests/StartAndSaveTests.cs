@@ -44,7 +44,7 @@ public class StartAndSaveTests : GameTest
         return (SaveData.saveBestMatch, SaveData.saveMatchNumber, SaveData.saveSkinChoice, SaveData.saveSpeedSens, SaveData.saveIsSoundOn, SaveData.saveHasRated, SaveData.saveHasTuted);
     }
 
-    // Issue 2: Save then Load brings every field back; Load with no file gives the defaults; a
+    // Save then Load brings every field back; Load with no file gives the defaults; a
     // save from an earlier build binds to this build's type.
     [Fact]
     public void SaveThenLoadBringsEveryFieldBackAndNoFileGivesDefaults()
@@ -86,7 +86,7 @@ public class StartAndSaveTests : GameTest
         Do("wait 0.1");
         Assert.Equal(0, Find("music").GetComponent<AudioSource>().volume);
         Assert.Equal((2, 1, 3, 1.5f, false, true, true), (Manager.bestMatch, Manager.matchNumber, Manager.skinChoice, Manager.speedChoice, Manager.isSoundOn, Manager.hasRated, SaveData.saveHasTuted));
-        // Issue 14.2: music muted before its own Start has run.
+        // Music muted before its own Start has run.
         AudioSource early = new GameObject("earlyMusic").AddComponent<AudioSource>();
         early.gameObject.AddComponent<audioFade>().MusicCont(true);
         Assert.Equal(0, early.volume);
